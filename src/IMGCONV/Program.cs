@@ -25,8 +25,8 @@ namespace IMGCONV
             {
                 // If fewer than two arguments are given, args[] throws, and the catch switches to
                 // interactive prompts.
-                PATH = System.IO.Directory.GetCurrentDirectory() + "\\" + args[0];
-                DESTINATION = System.IO.Directory.GetCurrentDirectory() + "\\" + args[1];
+                PATH = System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + args[0];
+                DESTINATION = System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + args[1];
                 if (args.Length > 2)
                 {
                     // An unrecognised third argument leaves convType at '1'.
@@ -49,9 +49,9 @@ namespace IMGCONV
             catch (Exception)
             {
                 Console.WriteLine("Enter source");
-                PATH = System.IO.Directory.GetCurrentDirectory() + "\\" + Console.ReadLine();
+                PATH = System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + Console.ReadLine();
                 Console.WriteLine("Enter destination");
-                DESTINATION = System.IO.Directory.GetCurrentDirectory() + "\\" + Console.ReadLine();
+                DESTINATION = System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + Console.ReadLine();
                 Console.WriteLine("rgb222 or 1bpp");
                 // Any answer other than "1bpp" selects rgb222.
                 if (Console.ReadLine() == "1bpp")

@@ -34,11 +34,12 @@ namespace IMGCONV.Tests
         [InlineData("in.bmp out.bin other")]
         public void PacksOneBitAPixelHighBitFirst(string args)
         {
-            Color w = Color.White, b = Color.Black;
+            Color white = Color.White, black = Color.Black;
             // 10x2; the second row starts with R+G+B = 381 (light) and 380 (dark).
             MakeImage("in.bmp", 10,
-                w, b, w, w, w, b, b, b, b, b,
-                Color.FromArgb(255, 126, 0), Color.FromArgb(200, 180, 0), b, w, b, w, w, w, w, w);
+                white, black, white, white, white, black, black, black, black, black,
+                Color.FromArgb(255, 126, 0), Color.FromArgb(200, 180, 0),
+                black, white, black, white, white, white, white, white);
 
             Assert.Contains("Test:B8-20", Run(Main, "", args));
             Assert.Equal("B8-25-F0", Written());

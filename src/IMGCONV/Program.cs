@@ -101,6 +101,7 @@ namespace IMGCONV
                             imgArray[y * img.Width + x] = COL222(img.GetPixel(x, y));
                         }
                     }
+                    img.Dispose();
                     // Removes any existing file before writing.
                     if (System.IO.File.Exists(destination))
                     {
@@ -121,6 +122,7 @@ namespace IMGCONV
                             imgBits[y * img2.Width + x] = COL1(img2.GetPixel(x, y));
                         }
                     }
+                    img2.Dispose();
                     Console.WriteLine("saving...");
                     byte[] imgBitArray = booltobyte(imgBits);
                     if (System.IO.File.Exists(destination))

@@ -149,9 +149,7 @@ namespace IMGCONV
             for (int i = 0; i < input.Length; i++)
             {
                 int bitPos = i % 8; //remainder from array position
-                // Integer division already floors i / 8, so adding 0.99 and truncating back to int
-                // still gives i / 8. For example, i = 9 gives 1.99, which truncates to byte 1.
-                int bytePos = (int)(i / 8 + 0.99);
+                int bytePos = i / 8;
                 if (input[i])
                 {
                     // Subtraction binds tighter than the shift, so this is 1 << (7 - bitPos). The
